@@ -68,7 +68,7 @@ public class Hud : MonoBehaviour, IMeventListener<Mevent> {
         Menu.AllowBackBtn = allowBackBtn;
     }
 
-    public void ShowItems(bool show, bool ignoreMovesText = false) {
+    public void ShowItems(bool show = true, bool ignoreMovesText = false) {
         foreach (fenladex.gui.Anim item in HideHuds) {
             if (ignoreMovesText && (
                 item.gameObject == Moves.gameObject ||
@@ -92,6 +92,9 @@ public class Hud : MonoBehaviour, IMeventListener<Mevent> {
 
     public void OnMevent(Mevent mevent) {
         if (mevent.Type == Mevent.MeventType.PreLevelBuild) {
+            if (lvlCompletePanel != null) {
+                Destroy(lvlCompletePanel);
+            }
             fenladex.LevelInfo levelInfo = game.CurrentLevel;
             LevelResult previousResult = Dependencies.Get<Persistent>().SavedData.GetResult(
                 levelInfo.Id, levelInfo.IsRandomLevel()

@@ -49,7 +49,7 @@ public class InterstitialHelper : MonoBehaviour
     /// <summary>
     /// Always returns a promise; when no ad is shown, it is already resolved.
     /// </summary>
-    public Promises.Promise<ShowResult> ShowAd(bool rewarded)
+    public Promises.Promise<ShowResult> ShowAd(bool rewarded = false)
     {
         var result = ShowAdDo(rewarded);
         if (result == null)

@@ -49,7 +49,7 @@ public class LevelSelectionPanel : MonoBehaviour {
             // 0, one row down.
             go.transform.localPosition = new Vector3((index % columns) * ColumnWidth - ColumnWidth, - (index / columns) * RowHeight + layoutSize * 0.5f, 0);
             LevelButton lb = go.GetComponent<LevelButton>();
-            LevelResult result = sd.GetResult(level.Id);
+            LevelResult result = sd.GetResult(level.Id, false);
             lb.SetData(index, (index+1).AddZero(), result, unlocked);
             fenladex.gui.Anim anim = go.GetComponent<fenladex.gui.Anim>();
             // Exit animations are staggered by 0.02 s per entry.

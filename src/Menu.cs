@@ -178,6 +178,8 @@ public class Menu : MonoBehaviour {
         if (Input.GetKeyDown(KeyCode.Escape)) {
             if (subPanel == null) {
                 if (!allowBackBtn) Application.Quit();
+            } else {
+                StartCoroutine(CloseSubScreen());
             }
         }
         // This runs once when a panel has been destroyed elsewhere, as the level panels do when a

@@ -10,7 +10,8 @@ public class Mevent : MeventBase
         LevelComplete,
         LevelStart, 
         NewRecord,
-        PreLevelBuild
+        PreLevelBuild,
+        FirstSwipe
     }
 
     public MeventType Type;

@@ -8,7 +8,7 @@ using UnityEngine;
 public class SavedData
 {
 	[NonSerialized]
-	public const int DataFormatVersion = 3;
+	internal const int DataFormatVersion = 3;
 
     public enum SocialStatusType { Unknown, Fail, Success };
 

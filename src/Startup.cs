@@ -5,6 +5,7 @@ public class Startup : MonoBehaviour
 {
     void Awake()
     {
+        DontDestroyOnLoad(gameObject);
         DOTween.Init();
         // Tweens ignore Time.timeScale, so UI animations keep running while the game is paused.
         DOTween.defaultTimeScaleIndependent = true;

@@ -95,7 +95,7 @@ public class TrackingWrapper : MonoBehaviour
         Analytics.CustomEvent(eventName, customEvent);
     }
 
-    public void LogEvent(string eventCategory, string eventAction, string eventLabel, long value)
+    public void LogEvent(string eventCategory, string eventAction, string eventLabel, long value = 1)
     {
         if (!enableTracking)
         {
