@@ -33,7 +33,6 @@ namespace UnityEngine
         }
 
         public void SetColor(string property, Color value) { properties[property] = value; }
-        public Color GetColor(string property) { return properties.TryGetValue(property, out object v) ? (Color)v : default(Color); }
         public void SetFloat(string property, float value) { properties[property] = value; }
         public float GetFloat(string property) { return properties.TryGetValue(property, out object v) ? (float)v : 0; }
     }
@@ -77,8 +76,7 @@ namespace UnityEngine
 
     public class ParticleSystem : Component
     {
-        public int emitted;
-        public void Emit(int count) { emitted += count; }
+        public void Emit(int count) { }
     }
 
     public class Rigidbody : Component { }
@@ -102,6 +100,7 @@ namespace UnityEngine
 
     public class AudioLowPassFilter : Behaviour { }
 
+    [RequireComponent(typeof(RectTransform))]
     public class Canvas : Behaviour { }
 
     public class CanvasGroup : Behaviour

@@ -133,6 +133,7 @@ namespace UnityEngine
     {
         bool isEnabled = true;
         internal bool awoken, started;
+        internal int enabledFrame = -1;
 
         public bool enabled
         {
@@ -153,7 +154,7 @@ namespace UnityEngine
         public Coroutine StartCoroutine(IEnumerator routine) { return Host.StartCoroutine(this, routine); }
     }
 
-    public class Transform : Component, IEnumerable
+    public class Transform : Component
     {
         internal Transform parentTransform;
         internal List<Transform> children = new List<Transform>();
@@ -165,7 +166,6 @@ namespace UnityEngine
         public Transform root { get { return parentTransform == null ? this : parentTransform.root; } }
         public int childCount { get { return children.Count; } }
         public Transform GetChild(int index) { return children[index]; }
-        public IEnumerator GetEnumerator() { return children.ToList().GetEnumerator(); }
 
         /// <summary>A name, or a path of names split by '/'.</summary>
         public Transform Find(string path)

@@ -45,7 +45,7 @@ namespace UnityEngine
         public static float dpi = 320;
     }
 
-    public enum KeyCode { None, Escape, LeftAlt, Space, Return }
+    public enum KeyCode { None, Escape, LeftAlt }
 
     public enum TouchPhase { Began, Moved, Stationary, Ended, Canceled }
 

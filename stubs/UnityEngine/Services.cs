@@ -68,7 +68,7 @@ namespace UnityEngine.Advertisements
 
 namespace UnityEngine.Purchasing
 {
-    public enum PurchaseFailureReason { PurchasingUnavailable, PaymentDeclined, UserCancelled }
+    public enum PurchaseFailureReason { PaymentDeclined }
 
     public class ProductDefinition
     {
