@@ -77,7 +77,7 @@ public static class Scenes
 
         Fill(global.GetComponent<ColorMaterialMap>(), c => new Material { name = c + " material", color = Colors[c] });
         Fill(global.GetComponent<ColorMeshMap>(), c => Named<Mesh>(c + " symbol"));
-        GameObject brick = Brick(), cuber = Cuber(false), oneSided = Cuber(true), goal = Goal();
+        GameObject brick = BrickPrefab(), cuber = CuberPrefab(false), oneSided = CuberPrefab(true), goal = GoalPrefab();
         Fill(global.GetComponent<GridObjectMap>(), t => t == GridObjectType.None ? null
             : (int)t < 100 ? brick : (int)t < 200 ? cuber : (int)t < 300 ? oneSided : goal);
 
@@ -113,14 +113,14 @@ public static class Scenes
         Go("LoadScene", null, typeof(LoadScene));
     }
 
-    static GameObject Brick()
+    static GameObject BrickPrefab()
     {
         var brick = Host.Prefab("Brick", typeof(GridObject), typeof(MeshRenderer), typeof(MeshFilter));
         brick.GetComponent<GridObject>().PosOffset = new Vector3(0, -0.5f, 0);
         return brick;
     }
 
-    static GameObject Cuber(bool oneSided)
+    static GameObject CuberPrefab(bool oneSided)
     {
         var prefab = Host.Prefab(oneSided ? "CuberOneSided" : "Cuber", typeof(GridObject), typeof(MeshRenderer),
             typeof(MeshFilter), typeof(Cuber), typeof(CollisionEventDispatcher));
@@ -136,7 +136,7 @@ public static class Scenes
         return prefab;
     }
 
-    static GameObject Goal()
+    static GameObject GoalPrefab()
     {
         var prefab = Host.Prefab("Goal", typeof(GridObject), typeof(MeshRenderer), typeof(MeshFilter), typeof(Goal));
         prefab.GetComponent<GridObject>().PosOffset = new Vector3(0, 0.01f, 0);

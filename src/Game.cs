@@ -13,15 +13,15 @@ using UnityEngine;
 /// </summary>
 public class Game : MonoBehaviour
 {
-    public float LiftHeight = 1.5f;
-    public float LiftDuration = 0.25f;
-
     public LevelInfo CurrentLevel { get; private set; }
     public bool RandomLevel { get; set; }
     public List<Cuber> Cubers = new List<Cuber>();
     public List<Cuber> SelectedCubers = new List<Cuber>();
 
     public event Action<int> MovesMadeUpdate;
+
+    private const float LiftHeight = 1.5f;
+    private const float LiftDuration = 0.25f;
 
     private readonly List<GameObject> levelObjects = new List<GameObject>();
     private readonly List<Goal> goals = new List<Goal>();
