@@ -2,7 +2,6 @@ using System;
 using System.IO;
 using System.Linq;
 using System.Net;
-using System.Threading;
 using Achievements;
 using fenladex.input;
 using UnityEngine;
@@ -369,11 +368,6 @@ public class JobTests
             using (var w = new World(World.Save(d => { d.SaveResult("a", 1, 1, false); d.SaveResult("b", 1, 1, false); })))
             {
                 var promo = Dependencies.Get<Hud>().GetComponentInChildren<FenladexPromoArea>();
-                for (int i = 0; i < 100 && !promo.ImageContainer.gameObject.activeSelf; i++)
-                {
-                    Thread.Sleep(20);
-                    Player.Run(0.1f);
-                }
                 Player.Run(1);
                 Assert.Equal(new byte[] { 1, 2, 3 }, ((Texture2D)promo.ImageContainer.texture).bytes);
                 Assert.Contains("[browser] opens " + url, World.Capture(() => Player.Click("Open promotion")));

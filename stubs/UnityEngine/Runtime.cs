@@ -193,13 +193,21 @@ namespace UnityEngine
         public static bool GetBool(string key, bool defaultValue) { return Has(key, out JsonElement v) ? v.GetBoolean() : defaultValue; }
     }
 
-    /// <summary>Downloads its URL for real; texture is a Texture2D when bytes came.</summary>
+    /// <summary>
+    /// Downloads its URL for real, waiting for it (10 s at most) so that frames running faster
+    /// than real time see it done; texture is a Texture2D when bytes came.
+    /// </summary>
     public class WWW : CustomYieldInstruction
     {
         static readonly HttpClient client = new HttpClient();
         readonly Task<byte[]> download;
 
-        public WWW(string url) { download = client.GetByteArrayAsync(url); }
+        public WWW(string url)
+        {
+            download = client.GetByteArrayAsync(url);
+            ((IAsyncResult)download).AsyncWaitHandle.WaitOne(TimeSpan.FromSeconds(10));
+        }
+
         public bool isDone { get { return download.IsCompleted; } }
         public override bool keepWaiting { get { return !isDone; } }
 
