@@ -199,7 +199,7 @@ public class JobTests
         {
             Player.Click("Menu");
             Player.Click("Daily levels");
-            Assert.Contains("Complete 10 levels to unlock the daily levels", w.Texts);
+            Assert.Contains("Daily levels unlock at level 10", w.Texts);
             for (int i = 0; i < 9; i++) w.Saved.SaveResult("L0" + i, 9, 1, false);
             Player.Click("OK");
             Player.Click("Daily levels");
