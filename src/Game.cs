@@ -88,13 +88,15 @@ public class Game : MonoBehaviour
                 gridObj.Game = this;
                 go.transform.position = gridObj.WorldPos;
                 levelObjects.Add(go);
-                if (go.GetComponent<Cuber>() != null)
+                Cuber cuber = go.GetComponent<Cuber>();
+                if (cuber != null)
                 {
-                    Cubers.Add(go.GetComponent<Cuber>());
+                    Cubers.Add(cuber);
                 }
-                if (go.GetComponent<Goal>() != null)
+                Goal goal = go.GetComponent<Goal>();
+                if (goal != null)
                 {
-                    goals.Add(go.GetComponent<Goal>());
+                    goals.Add(goal);
                 }
             }
         }
@@ -154,7 +156,7 @@ public class Game : MonoBehaviour
         {
             return false;
         }
-        return !Cubers.Any(c => IsAt(c.GetComponent<GridObject>(), x, y));
+        return !Cubers.Any(c => IsAt(c.GridObj, x, y));
     }
 
     private static bool IsAt(GridObject gridObj, int x, int y)
@@ -176,8 +178,7 @@ public class Game : MonoBehaviour
         {
             GridObject goalObj = goal.GetComponent<GridObject>();
             goal.Done = Cubers.Any(c => {
-                GridObject cuberObj = c.GetComponent<GridObject>();
-                return cuberObj.Color == goalObj.Color && IsAt(cuberObj, goalObj.GridPos.X, goalObj.GridPos.Y) && c.IsColorDown;
+                return c.GridObj.Color == goalObj.Color && IsAt(c.GridObj, goalObj.GridPos.X, goalObj.GridPos.Y) && c.IsColorDown;
             });
             allDone &= goal.Done;
         }
@@ -205,7 +206,7 @@ public class Game : MonoBehaviour
         foreach (Cuber cuber in Cubers.Where(c => !c.IsMoving))
         {
             Transform t = cuber.transform;
-            Vector3 restPos = cuber.GetComponent<GridObject>().WorldPos;
+            Vector3 restPos = cuber.GridObj.WorldPos;
             liftsRunning++;
             t.DOLocalMove(restPos + Vector3.up * LiftHeight, LiftDuration).OnComplete(() => {
                 t.DOLocalMove(restPos, LiftDuration).SetDelay(LiftDuration * 2).OnComplete(() => liftsRunning--);
@@ -285,7 +286,7 @@ public class Game : MonoBehaviour
         }
 
         bool moved = false;
-        foreach (Cuber cuber in SelectedCubers.OrderByDescending(c => c.GetComponent<GridObject>().GridPos.X * dirX + c.GetComponent<GridObject>().GridPos.Y * dirY).ToList())
+        foreach (Cuber cuber in SelectedCubers.OrderByDescending(c => c.GridObj.GridPos.X * dirX + c.GridObj.GridPos.Y * dirY).ToList())
         {
             moved |= cuber.Move(dirX, dirY);
         }
