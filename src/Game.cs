@@ -1,7 +1,6 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using System.Linq;
 using DG.Tweening;
 using fenladex;
 using fenladex.input;
@@ -156,7 +155,7 @@ public class Game : MonoBehaviour
         {
             return false;
         }
-        return !Cubers.Any(c => IsAt(c.GridObj, x, y));
+        return !Cubers.Exists(c => { return IsAt(c.GridObj, x, y); });
     }
 
     private static bool IsAt(GridObject gridObj, int x, int y)
@@ -169,7 +168,7 @@ public class Game : MonoBehaviour
     /// </summary>
     public void CheckGoals()
     {
-        if (completed || Cubers.Any(c => c.IsMoving))
+        if (completed || Cubers.Exists(c => { return c.IsMoving; }))
         {
             return;
         }
@@ -177,9 +176,7 @@ public class Game : MonoBehaviour
         foreach (Goal goal in goals)
         {
             GridObject goalObj = goal.GetComponent<GridObject>();
-            goal.Done = Cubers.Any(c => {
-                return c.GridObj.Color == goalObj.Color && IsAt(c.GridObj, goalObj.GridPos.X, goalObj.GridPos.Y) && c.IsColorDown;
-            });
+            goal.Done = Cubers.Exists(c => { return c.GridObj.Color == goalObj.Color && IsAt(c.GridObj, goalObj.GridPos.X, goalObj.GridPos.Y) && c.IsColorDown; });
             allDone &= goal.Done;
         }
         if (!allDone)
@@ -203,12 +200,17 @@ public class Game : MonoBehaviour
         {
             return;
         }
-        foreach (Cuber cuber in Cubers.Where(c => !c.IsMoving))
+        foreach (Cuber cuber in Cubers)
         {
+            if (cuber.IsMoving)
+            {
+                continue;
+            }
             Transform t = cuber.transform;
             Vector3 restPos = cuber.GridObj.WorldPos;
             liftsRunning++;
-            t.DOLocalMove(restPos + Vector3.up * LiftHeight, LiftDuration).OnComplete(() => {
+            t.DOLocalMove(restPos + Vector3.up * LiftHeight, LiftDuration).OnComplete(() =>
+            {
                 t.DOLocalMove(restPos, LiftDuration).SetDelay(LiftDuration * 2).OnComplete(() => liftsRunning--);
             });
         }
@@ -216,7 +218,7 @@ public class Game : MonoBehaviour
 
     void Update()
     {
-        if (CurrentLevel == null || completed || liftsRunning > 0 || Dependencies.Get<Hud>().IsMenuOpen || Cubers.Any(c => c.IsMoving))
+        if (CurrentLevel == null || completed || liftsRunning > 0 || Dependencies.Get<Hud>().IsMenuOpen || Cubers.Exists(c => { return c.IsMoving; }))
         {
             return;
         }
@@ -286,7 +288,9 @@ public class Game : MonoBehaviour
         }
 
         bool moved = false;
-        foreach (Cuber cuber in SelectedCubers.OrderByDescending(c => c.GridObj.GridPos.X * dirX + c.GridObj.GridPos.Y * dirY).ToList())
+        List<Cuber> frontFirst = new List<Cuber>(SelectedCubers);
+        frontFirst.Sort((a, b) => { return (b.GridObj.GridPos.X - a.GridObj.GridPos.X) * dirX + (b.GridObj.GridPos.Y - a.GridObj.GridPos.Y) * dirY; });
+        foreach (Cuber cuber in frontFirst)
         {
             moved |= cuber.Move(dirX, dirY);
         }

@@ -9,20 +9,12 @@ public static class Localization
 {
     private static Dictionary<string, string> strings;
 
-    /// <summary>
-    /// An unknown key returns the key itself.
-    /// </summary>
     public static string Get(string key, params object[] args)
     {
         if (strings == null)
         {
             strings = JsonMapper.ToObject<Dictionary<string, string>>(Resources.Load<TextAsset>("Localization").text);
         }
-        string text;
-        if (!strings.TryGetValue(key, out text))
-        {
-            return key;
-        }
-        return string.Format(text, args);
+        return string.Format(strings[key], args);
     }
 }

@@ -14,10 +14,7 @@ public class MeventDispatcher<T>
 
     public void AddListener(IMeventListener<T> listener)
     {
-        if (!listeners.Contains(listener))
-        {
-            listeners.Add(listener);
-        }
+        listeners.Add(listener);
     }
 
     public void RemoveListener(IMeventListener<T> listener)
@@ -50,16 +47,13 @@ public class MeventDispatcher<T>
     }
 
     /// <summary>
-    /// Works on a copy, so listeners may be added or removed meanwhile; removed ones are skipped.
+    /// Works on a copy, so listeners may be added meanwhile.
     /// </summary>
     private void Deliver(T mevent)
     {
         foreach (IMeventListener<T> listener in listeners.ToArray())
         {
-            if (listeners.Contains(listener))
-            {
-                listener.OnMevent(mevent);
-            }
+            listener.OnMevent(mevent);
         }
     }
 }

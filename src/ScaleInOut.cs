@@ -29,7 +29,8 @@ public class ScaleInOut : Anim
         }
         else
         {
-            transform.DOScale(Vector3.zero, Duration).SetDelay(DelayOut).OnComplete(() => {
+            transform.DOScale(Vector3.zero, Duration).SetDelay(DelayOut).OnComplete(() =>
+            {
                 gameObject.SetActive(false);
                 RaiseDone();
             });

@@ -26,10 +26,7 @@ namespace Promises
         }
     }
 
-    public class Promise<T> : Promise
-    {
-        public T Value { get; protected set; }
-    }
+    public class Promise<T> : Promise { }
 
     public class Deferred : Promise
     {
@@ -40,13 +37,6 @@ namespace Promises
     public class Deferred<T> : Promise<T>
     {
         public void Resolve() { Settle(); }
-
-        public void Resolve(T value)
-        {
-            Value = value;
-            Settle();
-        }
-
-        public Promise<T> Promise() { return this; }
+        public void Resolve(T value) { Settle(); }
     }
 }

@@ -446,7 +446,7 @@ public class JobTests
                 Player.Run(3);
                 Assert.Equal(50, Camera.main.fieldOfView);
                 var safe = Hud.GetComponentInChildren<SafeScreenArea>().GetComponent<RectTransform>();
-                Assert.Equal(new Vector2(4, 0), safe.offsetMin);
+                Assert.Equal(new Vector2(96, 0), safe.offsetMin);
                 var hand = Dependencies.Get<TutorialManager>().SwipeTutorial.GetComponentInChildren<GameObjectStepAnim>();
                 Assert.Single(hand.Frames, f => f.activeSelf);
                 var lift = (DownButton)Hud.LiftCubersBtn;

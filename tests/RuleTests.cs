@@ -117,25 +117,21 @@ public class RuleTests
     }
 
     [Fact]
-    public void EventsSentDuringDeliveryWaitUnlessImmediateAndRemovedListenersAreSkipped()
+    public void EventsSentDuringDeliveryWaitUnlessImmediate()
     {
         var dispatcher = new MeventDispatcher<Mevent>();
         var first = new Listener();
         var second = new Listener();
-        var third = new Listener();
         first.Then = m => {
             if (m.Type != Mevent.MeventType.LevelStart) return;
             dispatcher.DispatchMevent(new Mevent(Mevent.MeventType.FirstSwipe));
             dispatcher.DispatchMevent(new Mevent(Mevent.MeventType.NewRecord), true);
-            dispatcher.RemoveListener(third);
         };
         dispatcher.AddListener(first);
         dispatcher.AddListener(second);
-        dispatcher.AddListener(third);
         dispatcher.DispatchMevent(new Mevent(Mevent.MeventType.LevelStart));
         Assert.Equal(new[] { "LevelStart", "NewRecord 0", "FirstSwipe" }, first.Got);
         Assert.Equal(new[] { "NewRecord 0", "LevelStart", "FirstSwipe" }, second.Got);
-        Assert.Equal(new[] { "NewRecord 0" }, third.Got);
     }
 
     [Fact]

@@ -69,10 +69,7 @@ namespace UnityEngine
         public Mesh sharedMesh;
     }
 
-    public class TextMesh : Component
-    {
-        public string text;
-    }
+    public class TextMesh : Component { }
 
     public class ParticleSystem : Component
     {

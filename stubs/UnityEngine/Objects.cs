@@ -18,7 +18,6 @@ namespace UnityEngine
         public static bool operator !=(Object a, Object b) { return !(a == b); }
         public static implicit operator bool(Object o) { return !Dead(o); }
         internal Object Clone() { return (Object)MemberwiseClone(); }
-        public override string ToString() { return name; }
 
         /// <summary>Takes effect at the end of the frame.</summary>
         public static void Destroy(Object obj) { Host.Destroy(obj); }
@@ -87,7 +86,6 @@ namespace UnityEngine
             return c;
         }
 
-        public T AddComponent<T>() where T : Component { return (T)AddComponent(typeof(T)); }
         public Component GetComponent(Type type) { return components.FirstOrDefault(type.IsInstanceOfType); }
         public T GetComponent<T>() { return components.OfType<T>().FirstOrDefault(); }
         public T GetComponentInChildren<T>() { return GetComponentsInChildren<T>().FirstOrDefault(); }
@@ -162,7 +160,7 @@ namespace UnityEngine
         public Quaternion localRotation = Quaternion.identity;
         public Vector3 localScale = Vector3.one;
 
-        public Transform parent { get { return parentTransform; } set { SetParent(value, true); } }
+        public Transform parent { get { return parentTransform; } }
         public Transform root { get { return parentTransform == null ? this : parentTransform.root; } }
         public int childCount { get { return children.Count; } }
         public Transform GetChild(int index) { return children[index]; }
@@ -179,20 +177,14 @@ namespace UnityEngine
             return t;
         }
 
-        public void SetParent(Transform newParent, bool worldPositionStays = true)
+        /// <summary>Keeps the local position, rotation and scale: every caller passes worldPositionStays false.</summary>
+        public void SetParent(Transform newParent, bool worldPositionStays)
         {
-            Vector3 pos = position;
-            Quaternion rot = rotation;
             if (parentTransform != null) parentTransform.children.Remove(this);
             else Host.roots.Remove(go);
             parentTransform = newParent;
             if (newParent != null) newParent.children.Add(this);
             else if (!go.prefab) Host.roots.Add(go);
-            if (worldPositionStays)
-            {
-                position = pos;
-                rotation = rot;
-            }
         }
 
         public Vector3 position
@@ -244,7 +236,12 @@ namespace UnityEngine
     public class RectTransform : Transform
     {
         public Vector2 offsetMin, offsetMax;
-        public Rect rect = new Rect(0, 0, 100, 100);
+
+        /// <summary>A screen-space canvas is as big as the screen; nothing reads the rect of another.</summary>
+        public Rect rect
+        {
+            get { return GetComponent<Canvas>() != null ? new Rect(0, 0, Screen.width, Screen.height) : new Rect(); }
+        }
 
         public Vector2 anchoredPosition
         {

@@ -45,9 +45,9 @@ namespace UnityEngine
         public static float dpi = 320;
     }
 
-    public enum KeyCode { None, Escape, LeftAlt }
+    public enum KeyCode { Escape, LeftAlt }
 
-    public enum TouchPhase { Began, Moved, Stationary, Ended, Canceled }
+    public enum TouchPhase { Began, Moved, Stationary, Ended }
 
     public struct Touch
     {

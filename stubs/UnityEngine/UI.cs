@@ -18,7 +18,6 @@ namespace UnityEngine.Events
     {
         readonly List<Delegate> listeners = new List<Delegate>();
         protected void Add(Delegate listener) { listeners.Add(listener); }
-        protected void Remove(Delegate listener) { listeners.Remove(listener); }
 
         protected void Call(params object[] args)
         {
@@ -33,7 +32,6 @@ namespace UnityEngine.Events
     public class UnityEvent : UnityEventBase
     {
         public void AddListener(UnityAction call) { Add(call); }
-        public void RemoveListener(UnityAction call) { Remove(call); }
         public void Invoke() { Call(); }
     }
 
@@ -113,7 +111,7 @@ namespace UnityEngine.UI
 
 namespace UnityEngine.SceneManagement
 {
-    public enum LoadSceneMode { Single, Additive }
+    public enum LoadSceneMode { Single }
 
     public struct Scene
     {
