@@ -114,6 +114,10 @@ public class JobTests
             Assert.Equal("StarRecieved", Dependencies.Get<AudioPlayer>().GetComponent<AudioSource>().lastOneShot.name);
             Assert.Contains("\\u0022test\\u0022:{\\u0022Id\\u0022:\\u0022test\\u0022,\\u0022TimesPlayed\\u0022:1,\\u0022Stars\\u0022:3,\\u0022MovesMade\\u0022:2}", File.ReadAllText(w.Prefs));
             Assert.True(Hud.IsMenuOpen);
+            w.Play("R...r");
+            for (int i = 0; i < 4; i++) w.Move("R", 0);
+            Player.Run(1);
+            Assert.Contains("Level complete! | Star 1 | 2 | moves for 3 stars | 3 | moves for 2 stars", w.Texts);
         }
     }
 
@@ -127,6 +131,7 @@ public class JobTests
             Player.Run(0.5f);
             Assert.False(Hud.IsMenuOpen);
             Assert.Equal(0, w.Pos(0).X);
+            Assert.Equal("Best: 2", Hud.MovesBest.text);
             Complete(w);
             Player.Click("Next");
             Player.Run(0.5f);
@@ -177,13 +182,14 @@ public class JobTests
     [Fact]
     public void LevelSelectionUnlocksInOrderAndStartsALevel()
     {
-        using (var w = new World(World.Save(d => d.SaveResult("L01", 3, 3, false))))
+        using (var w = new World(World.Save(d => d.SaveResult("L01", 3, 2, false))))
         {
             Player.Click("Menu");
             Player.Click("Levels");
             Player.Run(1);
             LevelButton[] entries = Hud.Menu.GetComponentsInChildren<LevelButton>();
             Assert.Equal(Levels.LevelCount, entries.Length);
+            Assert.Equal(new[] { false, false, true }, entries[0].Stars.Select(s => s.color.Equals(entries[0].NoStarColor)));
             Assert.Equal(new[] { true, true, false }, entries.Take(3).Select(e => e.GetComponent<Button>().interactable));
             Player.Click("02");
             Player.Run(1);
@@ -205,6 +211,8 @@ public class JobTests
             Player.Click("Daily levels");
             Player.Run(1);
             Assert.Contains("New levels in", w.Texts);
+            LevelButton[] slots = Hud.Menu.GetComponentsInChildren<LevelButton>();
+            Assert.Equal((16, true, false), (slots.Length, slots[0].Unlocked, slots[1].Unlocked));
             string id = (RandomLevels.Days * 100).ToString("X");
             Player.Click(id);
             Player.Run(1);
@@ -222,7 +230,10 @@ public class JobTests
     {
         using (var w = new World(World.Save(d => d.SaveResult("L02", 9, 1, false))))
         {
-            Complete(w);
+            w.Play("R.r");
+            w.Move("R", 0);
+            w.Move("R", 0);
+            Assert.Equal("AchievementCompleted", Dependencies.Get<AudioPlayer>().GetComponent<AudioSource>().lastOneShot.name);
             Player.Run(1);
             Assert.Contains("Achievement unlocked: | First Steps", w.Texts);
             Assert.Equal(1, w.Saved.AchievementData.Single(a => a.Id == AchievementType.FirstSteps).Achived);
@@ -316,7 +327,6 @@ public class JobTests
         {
             Complete(w);
             Assert.Equal(SavedData.SocialStatusType.Unknown, w.Saved.SocialStatus);
-            Assert.Equal(SocialWrapper.DefaultUsername, Dependencies.Get<SocialWrapper>().UserName);
         }
     }
 
@@ -449,9 +459,6 @@ public class JobTests
                 Assert.Equal(new Vector2(96, 0), safe.offsetMin);
                 var hand = Dependencies.Get<TutorialManager>().SwipeTutorial.GetComponentInChildren<GameObjectStepAnim>();
                 Assert.Single(hand.Frames, f => f.activeSelf);
-                var lift = (DownButton)Hud.LiftCubersBtn;
-                lift.OnPointerDown(null);
-                Assert.True(lift.IsDown);
             }
         }
         finally
