@@ -4,6 +4,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Text;
+using fenladex;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.SceneManagement;
@@ -96,7 +97,7 @@ public static class Player
     {
         var tiles = game.CurrentLevel.Grid.Tiles;
         var bricks = Enumerable.Range(0, tiles.Length).Where(i => tiles[i].Entries.Contains(GridObjectType.Brick)).ToList();
-        int width = bricks.Max(i => i % 16) + 1, height = bricks.Max(i => i / 16) + 1;
+        int width = bricks.Max(i => i % LevelGrid.GridSize) + 1, height = bricks.Max(i => i / LevelGrid.GridSize) + 1;
         var goals = All<Goal>().Select(g => g.GetComponent<GridObject>()).ToList();
         s.AppendLine("Map (R B G Y cubers, * selected, r b g y goals, . floor):");
         for (int y = height - 1; y >= 0; y--)
@@ -107,7 +108,7 @@ public static class Player
                 Cuber cuber = game.Cubers.FirstOrDefault(c => At(c.GetComponent<GridObject>(), x, y));
                 GridObject goal = goals.FirstOrDefault(g => At(g, x, y));
                 string cell = cuber != null ? Letter(cuber.GetComponent<GridObject>()) + (game.SelectedCubers.Contains(cuber) ? "*" : "")
-                    : goal != null ? char.ToLower(Letter(goal)).ToString() : bricks.Contains(x + y * 16) ? "." : "";
+                    : goal != null ? char.ToLower(Letter(goal)).ToString() : bricks.Contains(x + y * LevelGrid.GridSize) ? "." : "";
                 s.Append(cell.PadLeft(3));
             }
             s.AppendLine();

@@ -35,7 +35,7 @@ namespace DG.Tweening
 
         public static Tweener To(Func<float> getter, Action<float> setter, float endValue, float duration)
         {
-            return Make(null, getter, setter, endValue, duration, (a, b, k) => a + (b - a) * k);
+            return Make(null, getter, setter, endValue, duration, Mathf.Lerp);
         }
 
         /// <summary>The start value is read when the tween starts, after its delay.</summary>
@@ -109,7 +109,6 @@ namespace DG.Tweening
     public static class ShortcutExtensions
     {
         static Vector3 Lerp(Vector3 a, Vector3 b, float k) { return a + (b - a) * k; }
-        static float Lerp(float a, float b, float k) { return a + (b - a) * k; }
 
         public static Tweener DOScale(this Transform t, Vector3 endValue, float duration)
         {
@@ -123,22 +122,22 @@ namespace DG.Tweening
 
         public static Tweener DOFloat(this Material m, float endValue, string property, float duration)
         {
-            return DOTween.Make(m, () => m.GetFloat(property), v => m.SetFloat(property, v), endValue, duration, Lerp);
+            return DOTween.Make(m, () => m.GetFloat(property), v => m.SetFloat(property, v), endValue, duration, Mathf.Lerp);
         }
 
         public static Tweener DOFade(this CanvasGroup g, float endValue, float duration)
         {
-            return DOTween.Make(g, () => g.alpha, v => g.alpha = v, endValue, duration, Lerp);
+            return DOTween.Make(g, () => g.alpha, v => g.alpha = v, endValue, duration, Mathf.Lerp);
         }
 
         public static Tweener DOFade(this AudioSource s, float endValue, float duration)
         {
-            return DOTween.Make(s, () => s.volume, v => s.volume = v, endValue, duration, Lerp);
+            return DOTween.Make(s, () => s.volume, v => s.volume = v, endValue, duration, Mathf.Lerp);
         }
 
         public static Tweener DOFade(this Graphic g, float endValue, float duration)
         {
-            return DOTween.Make(g, () => g.color.a, v => g.color.a = v, endValue, duration, Lerp);
+            return DOTween.Make(g, () => g.color.a, v => g.color.a = v, endValue, duration, Mathf.Lerp);
         }
 
         public static void DOKill(this UnityEngine.Object target) { DOTween.Kill(target); }
