@@ -47,7 +47,7 @@ public class SceneLoader : MonoBehaviour
     {
         if (loadingScreen != null)
         {
-            Destroy(loadingScreen);
+            Destroy(loadingScreen.gameObject);
         }
     }
 

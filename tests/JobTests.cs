@@ -38,6 +38,13 @@ public class JobTests
             AudioSource music = Dependencies.Get<MusicPlayer>().GetComponent<AudioSource>();
             Assert.Equal("menu music", music.clip.name);
             Assert.True(music.isPlaying);
+            var loader = Dependencies.Get<SceneLoader>();
+            loader.ReloadScene();
+            Player.Run(0.5f);
+            Assert.Contains("Loading...", w.Texts);
+            loader.HideLoadingScreen();
+            Host.Frame();
+            Assert.DoesNotContain("Loading...", w.Texts);
         }
     }
 
@@ -436,7 +443,13 @@ public class JobTests
             Host.Frame();
             Assert.Equal(TouchPhase.Moved, input.Touch.Phase);
             Host.Mouse(p, false);
+            Player.Run(0.1f);
+            input.Enable(false);
+            Host.Mouse(p, true);
             Host.Frame();
+            input.Enable(true);
+            Host.Frame();
+            Assert.Equal(TouchPhase.Began, input.Touch.Phase);
         }
     }
 

@@ -113,10 +113,12 @@ namespace fenladex.input {
                     p.TapCount = touch.tapCount;
                     p.DeltaTime = touch.deltaTime;
                     p.IsOverGui = EventSystem.current.IsPointerOverGameObject(p.FingerId);
-                    if (p.Phase == TouchPhase.Began) {
-                        // Start position and GUI flag live per finger id from Began until Ended.
+                    if (p.Phase == TouchPhase.Began || !downAt.ContainsKey(p.FingerId)) {
+                        // Start position and GUI flag live per finger id from Began, or from the
+                        // first frame a finger is seen (e.g. already down when enabled), until Ended.
                         downAt[p.FingerId] = p.Position;
                         startedOnGui[p.FingerId] = p.IsOverGui;
+                        stationaryTime[p.FingerId] = 0;
                     }
                     if (p.Phase == TouchPhase.Began || p.Phase == TouchPhase.Moved) {
                         stationaryTime[p.FingerId] = 0;
@@ -155,7 +157,8 @@ namespace fenladex.input {
                 } else {
                     p.Phase = TouchPhase.Stationary;
                 }
-                if (Input.GetMouseButtonDown(0)) {
+                // A button already held when first seen (e.g. when enabled) begins here.
+                if (Input.GetMouseButtonDown(0) || !downAt.ContainsKey(p.FingerId)) {
                     p.Phase = TouchPhase.Began;
                     downAt[p.FingerId] = p.Position;
                     startedOnGui[p.FingerId] = p.IsOverGui;
