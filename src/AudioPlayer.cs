@@ -35,6 +35,7 @@ public class AudioPlayer : MonoBehaviour
         if (audio == null)
         {
             Debug.LogWarning("Trying to play null sfx");
+            return;
         }
         source.PlayOneShot(audio, volume);
     }

@@ -85,7 +85,9 @@ public class FenladexPromoArea : MonoBehaviour
             TargetUrl = url;
             var imgReq = new WWW(imgUrl);
             yield return imgReq;
-            var texture = imgReq.texture;
+            // A failed download still gives a placeholder texture, so only one without an error is used.
+            var texture = string.IsNullOrEmpty(imgReq.error) ? imgReq.texture : null;
+            imgReq.Dispose();
             if (texture != null)
             {
                 CachedImage = texture;

@@ -195,9 +195,10 @@ namespace UnityEngine
 
     /// <summary>
     /// Downloads its URL for real, waiting for it (10 s at most) so that frames running faster
-    /// than real time see it done; texture is a Texture2D when bytes came.
+    /// than real time see it done; texture is a Texture2D when bytes came, error the failure's
+    /// message. Dispose has nothing native to release.
     /// </summary>
-    public class WWW : CustomYieldInstruction
+    public class WWW : CustomYieldInstruction, IDisposable
     {
         static readonly HttpClient client = new HttpClient();
         readonly Task<byte[]> download;
@@ -210,6 +211,8 @@ namespace UnityEngine
 
         public bool isDone { get { return download.IsCompleted; } }
         public override bool keepWaiting { get { return !isDone; } }
+        public string error { get { return download.IsFaulted ? download.Exception.InnerException.Message : null; } }
+        public void Dispose() { }
 
         public Texture2D texture
         {
