@@ -27,24 +27,24 @@ public class LevelCompletePanel : MonoBehaviour {
         Dependencies.Get<AudioPlayer>().Play(AudioMap.ID.LevelComplete, 0.5f);
 
         Game game = Dependencies.Get<Game>();
-        Hud m_hud = Dependencies.Get<Hud>();
+        Hud hud = Dependencies.Get<Hud>();
 
         MenuBtn.onClick.AddListener(() => {
             // The menu opens once the ad call settles, whatever its outcome.
             Dependencies.Get<InterstitialHelper>().ShowAd().Always(() => {
-                m_hud.OpenMenu(false);
+                hud.OpenMenu(false);
             });
         });
 
         RestartBtn.onClick.AddListener(() => {
             // Restart skips the interstitial.
-            m_hud.ShowItems(true);
+            hud.ShowItems(true);
             game.ReplayLevel();
         });
 
         NextBtn.onClick.AddListener(() => {
             Dependencies.Get<InterstitialHelper>().ShowAd().Always(() => {
-                m_hud.ShowItems(true);
+                hud.ShowItems(true);
                 game.NextLevel();
             });
         });

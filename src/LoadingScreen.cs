@@ -38,11 +38,11 @@ public class LoadingScreen : MonoBehaviour {
         // AnimIn drives the property from 1 to 0. The promise resolves only when the material
         // tween completes; the text tween runs alongside with the same duration.
         TransitionMat.SetFloat(TransitionMatPropName, 1f);
-        var tweenStadium = TransitionMat.
+        var tweenTransition = TransitionMat.
             DOFloat(0f, TransitionMatPropName, Duration).
             SetEase(ease);
 
-        tweenStadium.OnComplete(() => {
+        tweenTransition.OnComplete(() => {
             def.Resolve();
         });
 
@@ -62,11 +62,11 @@ public class LoadingScreen : MonoBehaviour {
         var ease = DG.Tweening.Ease.InCubic;
 
         TransitionMat.SetFloat(TransitionMatPropName, 0f);
-        var tweenStadium = TransitionMat.
+        var tweenTransition = TransitionMat.
             DOFloat(1f, TransitionMatPropName, Duration).
             SetEase(ease);
 
-        tweenStadium.OnComplete(() => {
+        tweenTransition.OnComplete(() => {
             def.Resolve();
         });
 

@@ -105,7 +105,7 @@ public class SocialWrapper : MonoBehaviour
         AchievementProgress(achievementId, 1.0f);
     }
 
-    public void AchievementProgress(string achievementId, float progressPercent)
+    public void AchievementProgress(string achievementId, float progress)
     {
         // Game service ids carry a "c" prefix, e.g. FirstSteps becomes cFirstSteps.
         achievementId = "c" + achievementId;
@@ -115,7 +115,7 @@ public class SocialWrapper : MonoBehaviour
             if (Social.localUser.authenticated)
             {
                 // Converts a 0 to 1 fraction to percent, capped at 100; 0.35 becomes 35.
-                double prog = progressPercent*100d;
+                double prog = progress*100d;
                 if (prog > 100) prog = 100;
 
                 Social.ReportProgress(achievementId, prog, (success) =>
