@@ -20,7 +20,7 @@ public class CameraFovScreenRatio : MonoBehaviour
     {
         if (Time.frameCount % 10 == 0)
         {
-            float ratio = (float)Screen.width / (float)Screen.height;
+            float ratio = Screen.width / (float)Screen.height;
             cam.fieldOfView = Mathf.Lerp(PortraitFov, LandscapeFov, ratio - 0.5f);
         }
     }

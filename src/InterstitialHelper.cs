@@ -36,9 +36,7 @@ public class InterstitialHelper : MonoBehaviour
 
     void Start()
     {
-        string gameId = null;
-
-        gameId = androidGameId;
+        string gameId = androidGameId;
 
         if (Advertisement.isSupported && !Advertisement.isInitialized)
         {

@@ -6,16 +6,16 @@ using fenladex;
 
 public class LevelCompletePanel : MonoBehaviour {
     [Space]
-    public UnityEngine.GameObject[] Stars;
+    public GameObject[] Stars;
 
-    public UnityEngine.UI.Text GoldStarReq;
-    public UnityEngine.UI.Text SilverStarReq;
+    public Text GoldStarReq;
+    public Text SilverStarReq;
 
-    public UnityEngine.GameObject IsRecordText;
+    public GameObject IsRecordText;
 
-    public UnityEngine.UI.Button MenuBtn;
-    public UnityEngine.UI.Button RestartBtn;
-    public UnityEngine.UI.Button NextBtn;
+    public Button MenuBtn;
+    public Button RestartBtn;
+    public Button NextBtn;
 
     public Mevent LevelCompleteMevent { get; set; }
 

@@ -43,7 +43,7 @@ public class LevelSelectionPanel : MonoBehaviour {
         int columns = 3;
         for (int i = 0; i < levelMan.LevelCount; i++) {
             LevelInfo level = levelMan.GetLevelInfo(i);
-            GameObject go = Instantiate(LevelEntryPrefab) as GameObject;
+            GameObject go = Instantiate(LevelEntryPrefab);
             go.transform.SetParent(LevelListContainer, false);
             // Columns 0, 1 and 2 map to x = -ColumnWidth, 0 and +ColumnWidth. Index 4 lands at x
             // 0, one row down.

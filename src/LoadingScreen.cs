@@ -33,7 +33,7 @@ public class LoadingScreen : MonoBehaviour {
     public Promise AnimIn() {
         Deferred def = new Deferred();
 
-        var ease = DG.Tweening.Ease.OutCubic;
+        var ease = Ease.OutCubic;
 
         // AnimIn drives the property from 1 to 0. The promise resolves only when the material
         // tween completes; the text tween runs alongside with the same duration.
@@ -49,8 +49,7 @@ public class LoadingScreen : MonoBehaviour {
         Vector3 textPos = Text.localPosition;
         // The text starts 700 units left and slides back to its current position.
         Text.localPosition += Vector3.right * -700f;
-        var tweenText =
-            Text.DOLocalMove(textPos, Duration).
+        Text.DOLocalMove(textPos, Duration).
             SetEase(ease);
 
         return def.Promise();
@@ -59,7 +58,7 @@ public class LoadingScreen : MonoBehaviour {
     public Promise AnimOut() {
         Deferred def = new Deferred();
 
-        var ease = DG.Tweening.Ease.InCubic;
+        var ease = Ease.InCubic;
 
         TransitionMat.SetFloat(TransitionMatPropName, 0f);
         var tweenTransition = TransitionMat.
@@ -72,8 +71,7 @@ public class LoadingScreen : MonoBehaviour {
 
         // AnimOut slides the text 700 units right of wherever it is now.
         Vector3 textPos = Text.localPosition;
-        var tweenText =
-            Text.DOLocalMove(textPos + Vector3.right * 700f, Duration).
+        Text.DOLocalMove(textPos + Vector3.right * 700f, Duration).
             SetEase(ease);
 
         return def.Promise();

@@ -118,8 +118,7 @@ public class Persistent : MonoBehaviour, IMeventListener<Mevent>
 
             // Calculate our leaderboard score
             int newTotal = 0;
-            Dictionary<string, LevelResult>.ValueCollection levelResults = SavedData.LevelResults.Values;
-            foreach (LevelResult result in levelResults)
+            foreach (LevelResult result in SavedData.LevelResults.Values)
             {
                 // Each level scores 100 minus its moves, clamped to between 0 and 100. For
                 // example, 12 moves score 88, and 100 or more moves score 0.

@@ -64,7 +64,7 @@ public class RandomLevelSelectionPanel : MonoBehaviour {
             // at the same slot passed to BuildLevel.
             int seed = days * 100 + i;
             RandomLevels.LevelSeeds[i] = seed;
-            GameObject go = Instantiate(LevelEntryPrefab) as GameObject;
+            GameObject go = Instantiate(LevelEntryPrefab);
             go.transform.SetParent(LevelListContainer, false);
             // Even indices go in the left column, odd ones in the right.
             go.transform.localPosition = new Vector3((index % columns == 0 ? -ColumnWidth : ColumnWidth), - (index / columns) * RowHeight + layoutSize * 0.5f, 0);

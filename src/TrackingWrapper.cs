@@ -62,11 +62,9 @@ public class TrackingWrapper : MonoBehaviour
 
         google.TrackException(log, true);
 
-        string eventName = "exception";
-
         var customEvent = new Dictionary<string, object>();
         customEvent.Add("log", log);
-        Analytics.CustomEvent(eventName, customEvent);
+        Analytics.CustomEvent("exception", customEvent);
     }
     public void LogLevel(string id)
     {
@@ -85,14 +83,11 @@ public class TrackingWrapper : MonoBehaviour
             return;
         }
 
-        string thisId = id.ToString();
         google.TrackScreen(id);
 
-        string eventName = "screen";
-
         var customEvent = new Dictionary<string, object>();
-        customEvent.Add("screenId", thisId);
-        Analytics.CustomEvent(eventName, customEvent);
+        customEvent.Add("screenId", id);
+        Analytics.CustomEvent("screen", customEvent);
     }
 
     public void LogEvent(string eventCategory, string eventAction, string eventLabel, long value = 1)
@@ -106,13 +101,11 @@ public class TrackingWrapper : MonoBehaviour
 
         // The category becomes the Unity Analytics event name, and the other fields go in its
         // parameters.
-        string eventName = eventCategory;
-
         var customEvent = new Dictionary<string, object>();
         customEvent.Add("eventAction", eventAction);
         customEvent.Add("eventLabel", eventLabel);
         customEvent.Add("value", value);
-        Analytics.CustomEvent(eventName, customEvent);
+        Analytics.CustomEvent(eventCategory, customEvent);
     }
 
     public void LogAchievement(string textKey, int timesAchieved)

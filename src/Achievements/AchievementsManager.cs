@@ -67,25 +67,25 @@ namespace Achievements
                 // detector
                 switch (achi.Id)
                 {
-                    case Achievements.AchievementType.FirstSteps:
+                    case AchievementType.FirstSteps:
                         detector = new CompleteLevelDetector(2, 0);
                         break;
-                    case Achievements.AchievementType.GoingPlaces:
+                    case AchievementType.GoingPlaces:
                         detector = new CompleteLevelDetector(10, 0);
                         break;
-                    case Achievements.AchievementType.MissionAccomplished:
+                    case AchievementType.MissionAccomplished:
                         // With LevelCount 30 this needs 29 levels; a LevelCount of 1 gives 0,
                         // which the detector constructor rejects.
                         detector = new CompleteLevelDetector(lm.LevelCount - 1, 0);
                         break;
-                    case Achievements.AchievementType.WellDone:
+                    case AchievementType.WellDone:
                         // Star-based: each of the first 5 levels needs 3 or more stars.
                         detector = new CompleteLevelDetector(5, 3);
                         break;
-                    case Achievements.AchievementType.GreatDone:
+                    case AchievementType.GreatDone:
                         detector = new CompleteLevelDetector(10, 3);
                         break;
-                    case Achievements.AchievementType.Perfect:
+                    case AchievementType.Perfect:
                         detector = new CompleteLevelDetector(lm.LevelCount - 1, 3);
                         break;
                     default:
