@@ -57,9 +57,9 @@ public class RandomLevelSelectionPanel : MonoBehaviour {
         int index = 0;
         // 16 entries in 2 columns make 8 rows. With RowHeight 35, layoutSize is 280 and the first
         // row sits at y 140.
-        layoutSize = 16 * RowHeight * 0.5f;
+        layoutSize = RandomLevels.LevelSeeds.Length * RowHeight * 0.5f;
         int columns = 2;
-        for (int i = 0; i < 16; i++) {
+        for (int i = 0; i < RandomLevels.LevelSeeds.Length; i++) {
             // Seeds change with the day count. For days 19000 and i 3, the seed is 1900003, stored
             // at the same slot passed to BuildLevel.
             int seed = days * 100 + i;

@@ -141,7 +141,7 @@ public class RuleTests
             w.Play("R.");
             Assert.Equal(new[] { true, false, false }, new[] { (1, 0), (-1, 0), (1, 1) }.Select(p => w.Game.IsWalkable(p.Item1, p.Item2)));
             var level = World.Level("R.r");
-            level.Grid.Tiles = level.Grid.Tiles.Take(16).ToArray();
+            level.Grid.Tiles = level.Grid.Tiles.Take(LevelGrid.GridSize).ToArray();
             Dependencies.Get<LevelManager>().LevelInfos[0] = level;
             w.Game.BuildLevel(0);
             Assert.False(w.Game.IsWalkable(1, 1));

@@ -30,10 +30,10 @@ public static class Solver
         {
             foreach (GridObjectType t in tiles[i].Entries)
             {
-                if ((int)t >= 300) goals.Add((i, (int)t % 100));
-                else if ((int)t >= 100)
+                if (t >= GridObjectType.GoalRed) goals.Add((i, (int)t % 100));
+                else if (t >= GridObjectType.CuberRed)
                 {
-                    start |= (long)(i | ((int)t >= 200 ? 0 : 1) << 8) << (11 * types.Count);
+                    start |= (long)(i | (t >= GridObjectType.CuberRedOneSided ? 0 : 1) << 8) << (11 * types.Count);
                     types.Add((int)t);
                 }
             }
@@ -60,10 +60,10 @@ public static class Solver
             {
                 for (int d = 0; d < 4; d++)
                 {
-                    int x = Tile(s, c) % 16 + DX[d], y = Tile(s, c) / 16 + DY[d], to = x + y * 16;
-                    if (x < 0 || x > 15 || y < 0 || to >= tiles.Length || !tiles[to].Entries.Contains(GridObjectType.Brick)
+                    int x = Tile(s, c) % LevelGrid.GridSize + DX[d], y = Tile(s, c) / LevelGrid.GridSize + DY[d], to = x + y * LevelGrid.GridSize;
+                    if (x < 0 || x >= LevelGrid.GridSize || y < 0 || to >= tiles.Length || !tiles[to].Entries.Contains(GridObjectType.Brick)
                         || Enumerable.Range(0, types.Count).Any(o => Tile(s, o) == to)) continue;
-                    int face = types[c] >= 200 ? Roll(Face(s, c), d) : 1;
+                    int face = types[c] >= (int)GridObjectType.CuberRedOneSided ? Roll(Face(s, c), d) : 1;
                     long next = s & ~(2047L << (11 * c)) | (long)(to | face << 8) << (11 * c);
                     if (from.ContainsKey(next)) continue;
                     from[next] = (s, c, Dirs[d]);
