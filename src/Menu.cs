@@ -52,8 +52,7 @@ public class Menu : MonoBehaviour {
             if (btn == null || !btn.gameObject.activeSelf) {
                 menuBtns.RemoveAt(i);
             } else {
-                Button btnRef = btn;
-                btn.onClick.AddListener(() => OnButton(btnRef));
+                btn.onClick.AddListener(() => OnButton(btn));
             }
         }
     }
